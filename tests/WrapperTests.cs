@@ -41,7 +41,7 @@ namespace Ps2Interpreter.Tests
             Assert.True(Wrapper.write_value(pam, unchecked((UInt16)(-100)), 0x0100));
             Assert.False(Wrapper.write_value(pam, unchecked((UInt16)(-101)), 0x0100));
             Assert.False(Wrapper.write_value(pam, 101, 0x0100));
-            Assert.True(Wrapper.write_value(pam, 0, 0x0101));
+            Assert.True(Wrapper.write_value(pam, 3, 0x0101));
             Assert.False(Wrapper.write_value(pam, 2, 0x0101));
             Assert.True(Wrapper.disable_consistency(pam));
             Assert.True(Wrapper.write_value(pam, 2, 0x0101));
