@@ -69,6 +69,15 @@ static void free_dico(dico_t *d)
     free(d->params); free(d->blocks); free(d->families); free(d->appfcts); free(d->text); free(d);
 }
 
+/* The parameter of d with that mnemonic, or NULL. */
+static param_t *named(dico_t *d, const char *mnemonic)
+{
+    int i;
+    for (i = 0; d && mnemonic && i < d->nparams; i++)
+        if (!strcmp(d->params[i].mnemonic, mnemonic)) return &d->params[i];
+    return NULL;
+}
+
 static param_t *find(pam_t *pam, uint16_t address)
 {
     int i;
@@ -102,10 +111,9 @@ static int resolve(dico_t *d, group_t *groups, int ngroups)
     for (g = 0; g < ngroups; g++) {
         groups[g].addresses = calloc(groups[g].count + 1, sizeof(uint16_t));
         for (i = 0; i < groups[g].count; i++) {
-            int p = 0;
-            while (p < d->nparams && strcmp(d->params[p].mnemonic, groups[g].mnemonics[i])) p++;
-            if (p == d->nparams) return 0;
-            groups[g].addresses[i] = d->params[p].address;
+            param_t *p = named(d, groups[g].mnemonics[i]);
+            if (!p) return 0;
+            groups[g].addresses[i] = p->address;
         }
     }
     return 1;
@@ -299,11 +307,10 @@ int32_t write_value(pam_t *pam, uint16_t value, uint16_t address)
 
 int32_t get_address(pam_t *pam, uint16_t *out_address, const char *mnemonic)
 {
-    int i;
-    if (!pam || !pam->dico || !mnemonic) return 0;
-    for (i = 0; i < pam->dico->nparams; i++)
-        if (!strcmp(pam->dico->params[i].mnemonic, mnemonic)) { *out_address = pam->dico->params[i].address; return 1; }
-    return 0;
+    param_t *p = named(pam ? pam->dico : NULL, mnemonic);
+    if (!p) return 0;
+    *out_address = p->address;
+    return 1;
 }
 
 int32_t get_mnemonic(pam_t *pam, uint16_t address, const char **mnemonic)
