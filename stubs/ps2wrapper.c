@@ -119,6 +119,10 @@ static int resolve(dico_t *d, group_t *groups, int ngroups)
     return 1;
 }
 
+/* The keywords of a line, in the order of keywords[]; those from DICTIONARY on describe no parameter. */
+enum { PARAM, TYPES, RANGE, DEFAULT, UNIT, DECIMALS, ZONE, FLAGS, LIST, MIXED, AFFECTS,
+       DICTIONARY, BLOCK, FAMILY, APPFCT, KEYWORDS };
+
 /* Parses one line's fields into d; false for a bad line. */
 static int parse_line(dico_t *d, char **f, int n)
 {
@@ -128,23 +132,23 @@ static int parse_line(dico_t *d, char **f, int n)
     int k = 0, i;
     long v[3];
     param_t *p;
-    while (k < 15 && strcmp(f[0], keywords[k])) k++;
-    if (k == 15 || n < fields[k]) return 0;
-    if (k >= 11) {
+    while (k < KEYWORDS && strcmp(f[0], keywords[k])) k++;
+    if (k == KEYWORDS || n < fields[k]) return 0;
+    if (k >= DICTIONARY) {
         group_t *g;
-        if (k == 11) {
+        if (k == DICTIONARY) {
             if (!numbers(f, 1, 4, v)) return 0;
             d->version = v[0]; d->evolution = v[1]; d->pam_evolution = v[2];
             return 1;
         }
-        if (!numbers(f, 1, k == 12 ? 3 : 2, v)) return 0;
-        if (k == 12) {
+        if (!numbers(f, 1, k == BLOCK ? 3 : 2, v)) return 0;
+        if (k == BLOCK) {
             d->blocks = grow(d->blocks, d->nblocks, sizeof(block_t));
             d->blocks[d->nblocks].first = v[0];
             d->blocks[d->nblocks++].evolution = v[1];
             return 1;
         }
-        if (k == 13) { d->families = grow(d->families, d->nfamilies, sizeof(group_t)); g = &d->families[d->nfamilies++]; }
+        if (k == FAMILY) { d->families = grow(d->families, d->nfamilies, sizeof(group_t)); g = &d->families[d->nfamilies++]; }
         else { d->appfcts = grow(d->appfcts, d->nappfcts, sizeof(group_t)); g = &d->appfcts[d->nappfcts++]; g->name = f[2]; }
         g->id = v[0];
         g->count = n - fields[k];
@@ -152,7 +156,7 @@ static int parse_line(dico_t *d, char **f, int n)
         memcpy(g->mnemonics, f + fields[k], g->count * sizeof(char *));
         return 1;
     }
-    if (k == 0) {
+    if (k == PARAM) {
         if (!number(f[1], v)) return 0;
         d->params = grow(d->params, d->nparams, sizeof(param_t));
         d->params[d->nparams].address = v[0];
@@ -161,7 +165,7 @@ static int parse_line(dico_t *d, char **f, int n)
     }
     if (!d->nparams) return 0;
     p = &d->params[d->nparams - 1];
-    if (k == 7) {
+    if (k == FLAGS) {
         for (i = 1; i < n; i++) {
             if (!strcmp(f[i], "signed")) p->is_signed = 1;
             else if (!strcmp(f[i], "hidden")) p->hidden = 1;
@@ -171,27 +175,27 @@ static int parse_line(dico_t *d, char **f, int n)
         }
         return 1;
     }
-    if (k == 4) {
+    if (k == UNIT) {
         if (!numbers(f, 2, 4, v)) return 0;
         p->unit = f[1]; p->unit_index = v[0]; p->unit_multiplier = v[1];
         return 1;
     }
-    if (k == 8 || k == 9) {
+    if (k == LIST || k == MIXED) {
         if (!number(f[1], v)) return 0;
         p->choices = grow(p->choices, p->nchoices, sizeof(choice_t));
         p->choices[p->nchoices].value = v[0];
         p->choices[p->nchoices].mnemonic = f[2];
-        p->choices[p->nchoices++].mixed = k == 9;
+        p->choices[p->nchoices++].mixed = k == MIXED;
         return 1;
     }
     if (!numbers(f, 1, fields[k], v)) return 0;
     switch (k) {
-    case 1: p->type = v[0]; p->safety = v[1]; p->storage = v[2]; break;
-    case 2: p->min = v[0]; p->max = v[1]; break;
-    case 3: p->default_value = v[0]; p->has_default = 1; break;
-    case 5: p->decimals = v[0]; break;
-    case 6: p->zone = v[0]; break;
-    default:
+    case TYPES: p->type = v[0]; p->safety = v[1]; p->storage = v[2]; break;
+    case RANGE: p->min = v[0]; p->max = v[1]; break;
+    case DEFAULT: p->default_value = v[0]; p->has_default = 1; break;
+    case DECIMALS: p->decimals = v[0]; break;
+    case ZONE: p->zone = v[0]; break;
+    default: /* AFFECTS */
         p->affects = grow(p->affects, p->naffects, sizeof(affect_t));
         p->affects[p->naffects].address = v[0];
         p->affects[p->naffects++].value = v[1];
