@@ -126,11 +126,11 @@ namespace Ps2Interpreter
         /// Get the applicative function of a parameter
         /// </summary>
         /// <param name="pIPam">the Ps2Interpreter instance interface</param>
-        /// <param name="Int32ernal_index">The index of the applicative function to which the parameter belong</param>
+        /// <param name="internal_index">The index of the applicative function to which the parameter belong</param>
         /// <param name="logical_address">the logical address of the parameter</param>
         /// <returns>the Ps2Interpreter instance interface to the applicative function to which the parameter belong</returns>
         [DllImport(wrapperPath)]
-        public static extern IntPtr get_PM_applicative_function(IntPtr pIPam, ref Int32 Int32ernal_index, UInt16 logical_address);
+        public static extern IntPtr get_PM_applicative_function(IntPtr pIPam, ref Int32 internal_index, UInt16 logical_address);
 
         /// <summary>
         /// Releases the applicative function interface
