@@ -562,7 +562,7 @@ group_t *get_PM_applicative_function(pam_t *pam, int32_t *index, uint16_t addres
 
 int32_t release_PM_applicative_function(pam_t *pam, group_t *g)
 {
-    return pam && pam->dico && holds(pam->dico->appfcts, pam->dico->nappfcts, g);
+    return pam && release_DIC_applicative_function(pam->dico, g);
 }
 
 /* ---- file mailbox ---- */
